@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component, likely used only as a marker.
+/// </summary>
+public class Building : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+}
