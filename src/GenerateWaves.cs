@@ -36,9 +36,9 @@ public class GenerateWaves : MonoBehaviour {
 		GameObject waveObj = (GameObject)Instantiate (wavePrefab, new Vector3 (this.gameObject.transform.position.x + waveMarginx, this.gameObject.transform.position.y + waveMarginy, 0.0f), Quaternion.identity);
 		waveObj.transform.SetParent (this.gameObject.transform);
 		
-		// The chain only continues in GAME; Update starts a new chain when the state returns to
-		// GAME.
-		if (mainController.currentState == GameStates.GAME) {
+		// The chain only continues in RUNNING; Update starts a new chain when the state returns to
+		// RUNNING.
+		if (mainController.currentState == GameStates.RUNNING) {
 			StartCoroutine(CreateWave());
 		}
 	}
@@ -61,8 +61,8 @@ public class GenerateWaves : MonoBehaviour {
 	
 	/// <summary>Called once per frame.</summary>
 	void Update () {
-		if (mainController.currentState == GameStates.GAME) {
-			// isPlaying keeps Update to one chain per stretch of GAME state.
+		if (mainController.currentState == GameStates.RUNNING) {
+			// isPlaying keeps Update to one chain per stretch of RUNNING state.
 			if (!isPlaying) {
 				isPlaying = true;
 				StartCoroutine(CreateWave());
