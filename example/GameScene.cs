@@ -26,7 +26,7 @@ public class GameScene
 		go.transform.localPosition = new Vector3(x, y, 0);
 		return go;
 	}
-	static void Box(GameObject go, float height) => go.AddComponent<BoxCollider2D>().size = new Vector2(1, height);
+	static void Box(GameObject go, float width, float height) => go.AddComponent<BoxCollider2D>().size = new Vector2(width, height);
 	static tk2dTextMesh Text(string name, float x, float y, GameObject parent, string text = "")
 	{
 		var mesh = Make(name, x, y, parent).AddComponent<tk2dTextMesh>();
@@ -63,7 +63,7 @@ public class GameScene
 		ui.outline = Make("outline", -6.6f, 12, uiGo).AddComponent<tk2dSprite>();
 		ui.AlertText = Text("alert", 0, 8, uiGo, "Not enough resources!");
 		ui.AlertText.gameObject.SetActive(false);
-		ui.arrow = Make("arrow", 0, 7, uiGo);
+		ui.arrow = Make("arrow", 16, 7, uiGo);
 		var pips = Make("pips", 9, 12, uiGo);
 		var pip = new tk2dSpriteAnimator[5];
 		for (int i = 0; i < 5; i++)
@@ -93,7 +93,7 @@ public class GameScene
 			b.barricadePosition = i;
 			var sprite = Make("barricade sprite", 0, 0, root, "barrier");
 			b.barricadeSprite = Sprite(sprite, "BARRICADE_1");
-			Box(sprite, 20);
+			Box(sprite, 1, 20);
 			sprite.SetActive(false);
 			b.resources = Make("resources", 0, -3, root);
 			b.icons = Make("icons", 0, -4, root);
@@ -110,20 +110,21 @@ public class GameScene
 			var building = Make(name, x, 0, null, "city");
 			building.AddComponent<Building>();
 			s.city.Add(Sprite(building, name));
-			Box(building, 20);
+			Box(building, 1, 20);
 		}
 
 		var wavesGo = Make("Waves", 0, 0);
 		var w = s.waves = wavesGo.AddComponent<GenerateWaves>();
 		w.waveStages = new[] { new Vector3(20, -4, 0), new Vector3(20, -2, 0), new Vector3(20, 0, 0), new Vector3(20, 2, 0) };
 		for (int i = 0; i < 3; i++)
-			Box(Make("end " + (i + 1), -12, w.waveStages[i].y, null, "end_level"), 1);
+			Box(Make("end " + (i + 1), -12, w.waveStages[i].y, null, "end_level"), 1, 1);
 		w.minMaxWaitTime = new Vector2(4, 8);
 		w.waveMarginx = 5;
 		w.waveMarginy = 0;
 		w.audioWaterRise = Host.Prefab(new GameObject("water rise audio"));
 		w.wavePrefab = Host.Prefab(new GameObject("wave"));
-		Box(w.wavePrefab, 1);
+		// Narrow enough that the waves of an event, 0.5 s apart, never touch.
+		Box(w.wavePrefab, 0.5f, 1);
 		var tidal = w.wavePrefab.AddComponent<TidalWave>();
 		tidal.velocity = 2;
 		tidal.splashParticle = Host.Prefab(new GameObject("splash"));
