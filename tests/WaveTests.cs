@@ -14,7 +14,7 @@ public class WaveTests
 		Host.Frame(1 / 60f);
 	}
 
-	void RunUntil(Func done)
+	internal static void RunUntil(Func done)
 	{
 		for (int i = 0; i < 3600 && !done(); i++)
 			Host.Frame(1 / 60f);
