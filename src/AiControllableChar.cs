@@ -19,24 +19,23 @@ public class AiControllableChar : MonoBehaviour
 	public float attackCooldownInSeconds = 1;
 
 	private void Start() {
-		
+		AI = new BaseAI<AiControllableChar>();
+		AI.Awake(this);
+		AI.ChangeState(StateExample.instance);
 	}
 
 	//
 	// Passthru for convenience
 	//
 	public void ChangeState(AiState<AiControllableChar> state) {
-		// Throws if AI was never assigned.
 		AI.ChangeState(state);
 	}
 
 	private void Update() {
-	
+		AI.Update();
 	}
 
 	private void FixedUpdate() {
-		// Only FixedUpdate drives the state machine; Update is empty, so Execute is never called
-		// from here.
 		AI.FixedUpdate();
 	}
 
