@@ -54,7 +54,7 @@ public class CameraSmoothFolowWithZoom : Singleton<CameraSmoothFolowWithZoom>
 		if(zoomIn)
 			CameraZoom(zoomInFactor);
 		else
-			CameraZoom(myCamera.orthographic ? orthoSize : 1);
+			CameraZoom(1);
 	}
 
 	internal void CameraZoom(float amount){
