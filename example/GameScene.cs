@@ -124,16 +124,15 @@ public class GameScene
 		w.audioWaterRise = Host.Prefab(new GameObject("water rise audio"));
 		w.wavePrefab = Host.Prefab(new GameObject("wave"));
 		// Narrow enough that the waves of an event, 0.5 s apart, never touch.
-		Box(w.wavePrefab, 0.5f, 1);
+		Box(w.wavePrefab, 0.4f, 1);
 		var tidal = w.wavePrefab.AddComponent<TidalWave>();
-		tidal.velocity = 2;
 		tidal.splashParticle = Host.Prefab(new GameObject("splash"));
 		tidal.destroyParticle = Host.Prefab(new GameObject("debris"));
 		tidal.splashAudio = Host.Prefab(new GameObject("splash audio"));
 
 		var e = s.events = wavesGo.AddComponent<EventManager>();
-		e.minTimeToStartEvents = 3;
-		e.minTimeBetweenEvents = 3;
+		e.minTimeToStartEvents = 10;
+		e.minTimeBetweenEvents = 5;
 		e.Events = new List<float> { 0, 6, 6, 6, 6, 6, 6, 6, 6, 6, 6, 6, 6, 6, 6, 6, 4 };
 		e.pip = pips;
 		e.warningAudio = Host.Prefab(new GameObject("warning audio"));
@@ -153,16 +152,26 @@ public class GameScene
 	public void Run(float seconds)
 	{
 		for (int i = 0; i < Math.Round(seconds * 60) && !Ended; i++)
-			Host.Frame(1 / 60f);
+			Frame();
 	}
 
 	/// <summary>The key goes down in one frame, and a quarter of a second follows.</summary>
 	public void Press(string key)
 	{
 		if (!Ended)
-			Host.Frame(1 / 60f, key);
+			Frame(key);
 		Run(0.25f);
 	}
+
+	/// <summary>Prints the news as the cutscene comes up.</summary>
+	void Frame(params string[] keys)
+	{
+		bool shown = events.cutscene.activeSelf;
+		Host.Frame(1 / 60f, keys);
+		if (!shown && events.cutscene.activeSelf)
+			Console.Write(News());
+	}
+	string News() => $"NEWS: {events.textHeader.text} {events.textNews.text}\n";
 
 	static string Nearest(float x, IEnumerable<(string name, float x)> places) => places.OrderBy(p => Math.Abs(p.x - x)).First().name;
 	static string Colour(Color c) => c.Equals(Color.green) ? "green" : c.Equals(Color.red) ? "red" : "white";
@@ -171,7 +180,7 @@ public class GameScene
 	{
 		var o = new StringBuilder();
 		tk2dTextMesh[] hud = { ui.woodUIText, ui.stoneUIText, ui.castoriumUIText, ui.buildUiText };
-		o.AppendLine($"wood {hud[0].text}  stone {hud[1].text}  castorium {hud[2].text}  waves {ui.waveCountText.text}  water stage {waves.waveState}");
+		o.AppendLine($"wood {hud[0].text}  stone {hud[1].text}  castorium {hud[2].text}  waves {ui.waveCountText.text}  water stage {waves.waveState}  {game.currentState}");
 		tk2dSpriteAnimator[] pips = { ui.pipWood, ui.pipStone, ui.pipCastorium, ui.pipBuilding, ui.pipStatic };
 		int shown = Array.FindIndex(pips, p => p.gameObject.activeInHierarchy);
 		o.AppendLine($"channel: {(shown < 0 ? "-" : shown < 4 ? channels[shown] : "static")}  outline over "
@@ -186,7 +195,7 @@ public class GameScene
 		if (ui.AlertText.gameObject.activeInHierarchy)
 			o.AppendLine("ALERT: " + ui.AlertText.text);
 		if (events.cutscene.activeInHierarchy)
-			o.AppendLine($"NEWS: {events.textHeader.text} {events.textNews.text}");
+			o.Append(News());
 		return o.ToString();
 	}
 }

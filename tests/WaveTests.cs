@@ -16,7 +16,7 @@ public class WaveTests
 
 	internal static void RunUntil(Func done)
 	{
-		for (int i = 0; i < 3600 && !done(); i++)
+		for (int i = 0; i < 6000 && !done(); i++)
 			Host.Frame(1 / 60f);
 		Assert.True(done());
 	}
