@@ -2,16 +2,22 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1-5, played in the example's scene.</summary>
-public class GameTests
+/// <summary>A test in the example's scene, started, with a repeatable roll.</summary>
+public abstract class InScene
 {
-	readonly GameScene s = GameScene.Build();
+	protected readonly GameScene s = GameScene.Build();
 
-	public GameTests()
+	protected InScene(int seed)
 	{
-		Random.InitState(1);
+		Random.InitState(seed);
 		Host.Frame(1 / 60f);
 	}
+}
+
+/// <summary>Jobs 1-5, played in the example's scene.</summary>
+public class GameTests : InScene
+{
+	public GameTests() : base(1) { }
 
 	void Type(string keys)
 	{

@@ -4,15 +4,9 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>Job 6, in the example's scene.</summary>
-public class WaveTests
+public class WaveTests : InScene
 {
-	readonly GameScene s = GameScene.Build();
-
-	public WaveTests()
-	{
-		Random.InitState(2);
-		Host.Frame(1 / 60f);
-	}
+	public WaveTests() : base(2) { }
 
 	internal static void RunUntil(Func done)
 	{
