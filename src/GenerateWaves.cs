@@ -28,6 +28,9 @@ public class GenerateWaves : MonoBehaviour {
 	private float startTime;
 	private float journeyLength;
 	
+	/// <summary>The running wave chain, kept so that it can be stopped.</summary>
+	private IEnumerator waveChain;
+	
 	/// <summary>Coroutine that generates a new wave when called.</summary>
 	private IEnumerator CreateWave () {
 		yield return new WaitForSeconds (currentWaitTime);
@@ -39,13 +42,13 @@ public class GenerateWaves : MonoBehaviour {
 		// The chain only continues in RUNNING; Update starts a new chain when the state returns to
 		// RUNNING.
 		if (mainController.currentState == GameStates.RUNNING) {
-			StartCoroutine(CreateWave());
+			StartCoroutine(waveChain = CreateWave());
 		}
 	}
 	
 	/// <summary>Coroutine that generates the given number of waves.</summary>
 	public IEnumerator WaveEvent (int numberOfWaves) {
-		StopCoroutine (CreateWave ());
+		StopCoroutine (waveChain);
 		// Each wave is followed by 0.5 s, so three waves take 5 + 1.5 s before the regular chain
 		// resumes.
 		yield return new WaitForSeconds (5.0f);
@@ -56,7 +59,9 @@ public class GenerateWaves : MonoBehaviour {
 			yield return new WaitForSeconds (0.5f);
 		}
 		
-		StartCoroutine (CreateWave ());
+		// A chain that Update started after the cutscene is replaced, so one chain runs.
+		StopCoroutine (waveChain);
+		StartCoroutine (waveChain = CreateWave ());
 	}
 	
 	/// <summary>Called once per frame.</summary>
@@ -65,10 +70,12 @@ public class GenerateWaves : MonoBehaviour {
 			// isPlaying keeps Update to one chain per stretch of RUNNING state.
 			if (!isPlaying) {
 				isPlaying = true;
-				StartCoroutine(CreateWave());
+				StartCoroutine(waveChain = CreateWave());
 			}
 		} else {
 			isPlaying = false;
+			// A chain waiting out a pause is stopped, so that the new one is the only one.
+			StopCoroutine(waveChain);
 		}
 		
 		if (changingState) {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Func = System.Func<bool>;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -46,6 +47,33 @@ public class WaveTests : InScene
 		Host.Frame(1 / 60f);
 		Assert.False(b.barricadeSprite.gameObject.activeSelf);
 		Assert.True(b.isDestroyed);
+	}
+
+	class Spawned : MonoBehaviour { internal static int count; void Start() => count++; }
+
+	int SpawnedIn(float seconds)
+	{
+		Spawned.count = 0;
+		s.Run(seconds);
+		return Spawned.count;
+	}
+
+	[Fact]
+	public void APauseOrAWaveEventLeavesOneWaveChain()
+	{
+		s.events.Events = new List<float> { 0 };
+		s.waves.minMaxWaitTime = new Vector2(4, 4);
+		s.waves.wavePrefab.AddComponent<Spawned>();
+		s.Run(1);
+		s.game.ChangeMonoState(GameStates.PAUSED);
+		s.Run(1);
+		s.game.ChangeMonoState(GameStates.RUNNING);
+		Assert.Equal(4, SpawnedIn(20));
+		s.events.StartCoroutine(s.waves.WaveEvent(2));
+		s.game.ChangeMonoState(GameStates.CUTSCENE);
+		s.Run(1);
+		s.game.ChangeMonoState(GameStates.RUNNING);
+		Assert.Equal(7, SpawnedIn(25));
 	}
 
 	[Fact]
