@@ -43,8 +43,10 @@ public class TidalWave : MonoBehaviour {
 			this.gameObject.GetComponentInParent<GenerateWaves> ().changeWaveState ();
 			iTween.PunchPosition (Camera.main.gameObject, new Vector3(.8f, .8f, 0), 1); 
 		}
-		// Counts every trigger contact of any tag, not just barriers.
-		MainGameController.GetInstance().waveCount +=1;
+		// Counts each wave once, as it ends on a barrier or the end marker.
+		if (other.gameObject.tag == "barrier" || other.gameObject.tag == "end_level") {
+			MainGameController.GetInstance().waveCount +=1;
+		}
 	}
 
 }

@@ -28,7 +28,7 @@ public class WaveTests : InScene
 		RunUntil(() => s.waves.waveState == 1);
 		Assert.False(s.barricades[0]);
 		Assert.Equal(3, s.game.barricades.Count);
-		Assert.True(s.game.waveCount >= 3);
+		Assert.Equal(1, s.game.waveCount);
 		RunUntil(() => s.Ended);
 		Assert.Equal("Game Over", SceneManager.GetActiveScene().name);
 	}
