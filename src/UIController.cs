@@ -22,6 +22,7 @@ public class UIController : Singleton<UIController> {
 	public GameObject comboPos;
 	public GameObject comboLetterPrefab;
 	public List<GameObject> letterArray = new List<GameObject>();
+	private IEnumerator channelShow;
 	
 	// Update is called once per frame
 	void Update () {
@@ -105,10 +106,9 @@ public class UIController : Singleton<UIController> {
 		pipStone.gameObject.SetActive (false);
 		pipBuilding.gameObject.SetActive (false);
 		pipStatic.gameObject.SetActive (true);
-		// Stops every coroutine here, including pending outline colour and alert hide, so rapid
-		// switching shows only the last channel.
-		StopAllCoroutines ();
-		StartCoroutine (StaticShow (state, delayTime));
+		// Stops only the pending channel show, so rapid switching shows only the last channel.
+		StopCoroutine (channelShow);
+		StartCoroutine (channelShow = StaticShow (state, delayTime));
 	}
 	IEnumerator StaticShow(UiStates state, float delayTime){
 		// Static shows for delayTime before the chosen channel appears.

@@ -121,7 +121,8 @@ public class GameTests : InScene
 		Assert.Equal(0, s.barricades[0].barricadeLevel);
 		Assert.Equal(2, s.game.wood);
 		Assert.True(s.ui.AlertText.gameObject.activeInHierarchy);
-		s.Run(1);
+		Type("e");
+		s.Run(0.75f);
 		Assert.False(s.ui.AlertText.gameObject.activeInHierarchy);
 	}
 
