@@ -81,8 +81,8 @@ public class Barricade : MonoBehaviour {
 	}
 		
 	public void DamageBarricade(int dmg){
-		// Level can go negative with large damage; sprite only changes while above 0.
-		barricadeLevel -= dmg;
+		// Level stops at 0 with large damage; sprite only changes while above 0.
+		barricadeLevel = Mathf.Max (barricadeLevel - dmg, 0);
 		if (barricadeLevel > 0) {
 			barricadeSprite.SetSprite ("BARRICADE_" + barricadeLevel);
 		}

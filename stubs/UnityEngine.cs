@@ -232,6 +232,7 @@ namespace UnityEngine
 	{
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Math.Clamp(t, 0, 1);
 		public static float Sin(float f) => MathF.Sin(f);
+		public static int Max(int a, int b) => Math.Max(a, b);
 	}
 
 	/// <summary>The host's part: builds no scene itself, but runs the one that the caller builds.</summary>

@@ -47,6 +47,10 @@ public class WaveTests : InScene
 		Host.Frame(1 / 60f);
 		Assert.False(b.barricadeSprite.gameObject.activeSelf);
 		Assert.True(b.isDestroyed);
+		(s.game.wood, s.game.stone, s.game.castorium) = (2, 2, 3);
+		b.BuildBarricade();
+		b.DamageBarricade(2);
+		Assert.Equal(0, b.barricadeLevel);
 	}
 
 	class Spawned : MonoBehaviour { internal static int count; void Start() => count++; }
