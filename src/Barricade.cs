@@ -50,13 +50,13 @@ public class Barricade : MonoBehaviour {
 		}
 		//restante
 		if (lvlUp.activeSelf == true) {
-			var sprite = lvlUp.GetComponent<tk2dTextMesh> ();
-			var color = sprite.color;
+			var lvlUpText = lvlUp.GetComponent<tk2dTextMesh> ();
+			var color = lvlUpText.color;
 			// Lerp toward 0 never reaches exactly 0 in floats, so the exact-zero check below may
 			// not trigger.
 			color.a = Mathf.Lerp (color.a, 0, 1 * Time.deltaTime);
-			sprite.color = color;
-			if (sprite.color.a == 0) {
+			lvlUpText.color = color;
+			if (lvlUpText.color.a == 0) {
 				lvlUp.SetActive (false);
 			}
 		}
@@ -90,8 +90,8 @@ public class Barricade : MonoBehaviour {
 	private void ShowLvlUp(){
 		// Resets position and full alpha before tweening up 2.5 units over 2 seconds.
 		lvlUp.transform.localPosition = new Vector3 (0, 0, 0);
-		var rndnmbr = lvlUp.GetComponent<tk2dTextMesh> ().color;
-		lvlUp.GetComponent<tk2dTextMesh> ().color = new Color (rndnmbr.r, rndnmbr.g, rndnmbr.b, 1);
+		var color = lvlUp.GetComponent<tk2dTextMesh> ().color;
+		lvlUp.GetComponent<tk2dTextMesh> ().color = new Color (color.r, color.g, color.b, 1);
 		lvlUp.SetActive (true);
 		iTween.MoveTo (lvlUp, iTween.Hash ("time", 2f, "easetype", iTween.EaseType.easeOutQuad, "y", lvlUp.transform.localPosition.y + 2.5f));
 	}

@@ -28,7 +28,7 @@ public class EventManager : MonoBehaviour {
 	private float percentageChecked = 0;
 	
 	/// <summary>Position index of the events.</summary>
-	private int i = 0;
+	private int eventPosition = 0;
 	
 	/// <summary>The game's main controller reference.</summary>
 	private MainGameController mainController;
@@ -94,7 +94,7 @@ public class EventManager : MonoBehaviour {
 			randomNumber = Random.Range (0.0f, 99.0f);
 			checkedAllEvents = false;
 			percentageChecked = 0.0f;
-			i = 0;
+			eventPosition = 0;
 			
 			// Events must hold at least one entry, since Events[0] is read before the count is
 			// checked.
@@ -102,15 +102,15 @@ public class EventManager : MonoBehaviour {
 				// Bands stack: with Events {10, 20, 30} index 0 covers 0–10, index 1 covers 10–30,
 				// index 2 covers 30–60, so a roll of 45 picks index 2. A roll above the total
 				// picks nothing.
-				if (randomNumber < (percentageChecked + Events [i]) && randomNumber > percentageChecked) {
-					Debug.Log ("Chamou o envento: " + i);
-					CallEvent (i);
+				if (randomNumber < (percentageChecked + Events [eventPosition]) && randomNumber > percentageChecked) {
+					Debug.Log ("Chamou o envento: " + eventPosition);
+					CallEvent (eventPosition);
 				}
 				
-				percentageChecked = percentageChecked + Events [i];
-				i++;
+				percentageChecked = percentageChecked + Events [eventPosition];
+				eventPosition++;
 				
-				if (i == Events.Count) {
+				if (eventPosition == Events.Count) {
 					checkedAllEvents = true;
 				}
 			}

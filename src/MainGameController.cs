@@ -92,9 +92,9 @@ public class MainGameController : StateGovernor<MainGameController>, IStateGover
 		if (Input.GetKeyDown(KeyCode.E)) {
 			// E cycles forward through uiCombos and wraps to wood; enum order must match the
 			// uiCombos array.
-			int max = (int)activeUi + 1;
+			int next = (int)activeUi + 1;
 			if ((int)activeUi < uiCombos.Length - 1) {
-				activeUi = (UiStates)max;	
+				activeUi = (UiStates)next;	
 			} else {
 				activeUi = UiStates.UI_WOOD;
 			}
@@ -102,9 +102,9 @@ public class MainGameController : StateGovernor<MainGameController>, IStateGover
 			UIController.GetInstance ().UpdateSelectedUI ();
 		}else if (Input.GetKeyDown(KeyCode.R)) {
 			// R cycles backward, wrapping from the first entry to barricades.
-			int min = (int)activeUi - 1;
-			if ((int)activeUi <= uiCombos.Length - 1 && min > -1) {
-				activeUi = (UiStates)min;	
+			int previous = (int)activeUi - 1;
+			if ((int)activeUi <= uiCombos.Length - 1 && previous > -1) {
+				activeUi = (UiStates)previous;	
 			} else {
 				activeUi = UiStates.UI_BARRICADES;
 			}

@@ -14,7 +14,7 @@ public class StateExample : AiState<AiControllableChar>
 	public static StateExample instance { get { return _instance; } }
 	
 	//
-	// IState overrides
+	// AiState members
 	//   
 	public void Init(AiControllableChar c) {
 	}

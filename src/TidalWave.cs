@@ -18,8 +18,8 @@ public class TidalWave : MonoBehaviour {
 	void OnTriggerEnter2D(Collider2D other){
 		if (other.gameObject.tag == "barrier") {
 			// Assumes a Barricade sits on the barrier or a parent; otherwise this throws.
-			Barricade tg = other.gameObject.GetComponentInParent<Barricade> ();
-			tg.DamageBarricade(waveForce);
+			Barricade barricade = other.gameObject.GetComponentInParent<Barricade> ();
+			barricade.DamageBarricade(waveForce);
 			Instantiate (splashParticle, new Vector3(other.transform.position.x + 1, other.transform.position.y+1.2f, other.transform.position.z), Quaternion.Euler(new Vector3( 0,0,-90 )));
 			Instantiate (destroyParticle, new Vector3(other.transform.position.x, other.transform.position.y + 1.5f, other.transform.position.z), Quaternion.identity);
 			Instantiate (splashAudio, this.transform.position, Quaternion.identity);
