@@ -19,7 +19,7 @@ public class ArgumentData {
 				return paramValue;
 			case paramType.NUMBER:
 				// Throws if paramValue is not a number.
-				return (double)Convert.ToDouble(paramValue);
+				return Convert.ToDouble(paramValue);
 			case paramType.ENUM:
 				// Expects "EnumType.Value"; Type.GetType needs a name it can resolve, or Parse
 				// fails.

@@ -13,8 +13,8 @@ public class GenerateWaves : MonoBehaviour {
 	public GameObject audioWaterRise;
 
 	/// <summary>The offset from this object's position at which waves are spawned.</summary>
-	public float waveMarginx = (float) 5.0;
-	public float waveMarginy = (float) 5.0;
+	public float waveMarginx = 5.0f;
+	public float waveMarginy = 5.0f;
 	
 	/// <summary>The speed to which the wave changes stages.</summary>
 	public float transitionSpeed = 2.5f;
@@ -36,7 +36,7 @@ public class GenerateWaves : MonoBehaviour {
 		yield return new WaitForSeconds (currentWaitTime);
 		// The next delay is rolled after the wait, so the first delay is the one rolled in Start.
 		currentWaitTime = Random.Range (minMaxWaitTime.x, minMaxWaitTime.y);
-		GameObject waveObj = (GameObject)Instantiate (wavePrefab, new Vector3 (this.gameObject.transform.position.x + waveMarginx, this.gameObject.transform.position.y + waveMarginy, 0.0f), Quaternion.identity);
+		GameObject waveObj = Instantiate (wavePrefab, new Vector3 (this.gameObject.transform.position.x + waveMarginx, this.gameObject.transform.position.y + waveMarginy, 0.0f), Quaternion.identity);
 		waveObj.transform.SetParent (this.gameObject.transform);
 		
 		// The chain only continues in RUNNING; Update starts a new chain when the state returns to
@@ -54,7 +54,7 @@ public class GenerateWaves : MonoBehaviour {
 		yield return new WaitForSeconds (5.0f);
 		
 		for (int i = 0; i < numberOfWaves; i++) {
-			GameObject waveObj = (GameObject)Instantiate (wavePrefab, new Vector3 (this.gameObject.transform.position.x + waveMarginx, this.gameObject.transform.position.y + waveMarginy, 0.0f), Quaternion.identity);
+			GameObject waveObj = Instantiate (wavePrefab, new Vector3 (this.gameObject.transform.position.x + waveMarginx, this.gameObject.transform.position.y + waveMarginy, 0.0f), Quaternion.identity);
 			waveObj.transform.SetParent (this.gameObject.transform);
 			yield return new WaitForSeconds (0.5f);
 		}
